@@ -1,0 +1,88 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace Zalbemex.SqlProfiler.Controls
+{
+    public sealed class RoundedPanel : Panel
+    {
+        private Color backgroundColor = Color.WhiteSmoke;
+        private Color borderColor = Color.CadetBlue;
+        private Color textColor = Color.Black;
+
+        private int arcLength = 21;
+        private int xShift = 5;
+        private bool isHover = false;
+
+        public RoundedPanel() {}
+
+        /// <summary>
+        /// All geometry comes from the clip rectangle, so the rounded shape is fitted to the area
+        /// being repainted. With arcLength 21 and a 200x60 area at the origin, the rectangle spans
+        /// x 21..179 and the ellipses sit at x 1 and x 157, each 42 wide. Areas narrower than 42
+        /// give a negative central width.
+        /// </summary>
+        protected override void OnPaint(PaintEventArgs pevent)
+        {
+            Graphics grfx = pevent.Graphics;
+            grfx.FillRectangle(new SolidBrush(this.BackColor), pevent.ClipRectangle);
+
+            Point leftTopConnectionPoint =  new Point(pevent.ClipRectangle.X + arcLength,  pevent.ClipRectangle.Y);
+            Point rightTopConnectionPoint = new Point(pevent.ClipRectangle.X + pevent.ClipRectangle.Width - arcLength, pevent.ClipRectangle.Y);
+            Point leftBottomConnectionPoint = new Point(pevent.ClipRectangle.X + arcLength, pevent.ClipRectangle.Y + pevent.ClipRectangle.Height - 1);
+            Point rightBottomConnectionPoint = new Point(pevent.ClipRectangle.X + pevent.ClipRectangle.Width - arcLength, pevent.ClipRectangle.Y + pevent.ClipRectangle.Height - 1);
+
+            Rectangle centralRect = new Rectangle();
+            centralRect.Location = leftTopConnectionPoint;
+            centralRect.Width = pevent.ClipRectangle.Width - arcLength * 2;
+            centralRect.Height = pevent.ClipRectangle.Height;
+
+            Rectangle arc1Rect = new Rectangle(new Point(pevent.ClipRectangle.X + 1, pevent.ClipRectangle.Y), new Size(arcLength * 2, pevent.ClipRectangle.Height));
+            Rectangle arc2Rect = new Rectangle(new Point(pevent.ClipRectangle.X + pevent.ClipRectangle.Width - arcLength * 2 - 1, pevent.ClipRectangle.Y), new Size(arcLength * 2, pevent.ClipRectangle.Height));
+
+            grfx.FillRectangle(new SolidBrush(backgroundColor), centralRect);
+            grfx.FillEllipse(new SolidBrush(backgroundColor), arc1Rect);
+            grfx.FillEllipse(new SolidBrush(backgroundColor), arc2Rect);
+
+            SizeF stringSize = grfx.MeasureString(this.Text, this.Font);
+            PointF textLocation = new PointF(
+                pevent.ClipRectangle.Location.X + (pevent.ClipRectangle.Width - stringSize.Width)/2, 
+                pevent.ClipRectangle.Location.Y + (pevent.ClipRectangle.Height - stringSize.Height)/2);
+
+            if (isHover)
+            {
+                textLocation.X -= xShift;
+            }
+
+            // Text colour ignores Enabled, unlike RoundedButton.
+            grfx.DrawString(this.Text, this.Font, new SolidBrush(textColor), textLocation);
+
+            grfx.DrawLine(new Pen(borderColor, 1), leftTopConnectionPoint, rightTopConnectionPoint);
+            grfx.DrawLine(new Pen(borderColor, 1), leftBottomConnectionPoint, rightBottomConnectionPoint);
+            grfx.DrawArc(new Pen(borderColor, 1), arc1Rect, 90, 180);
+            grfx.DrawArc(new Pen(borderColor, 1), arc2Rect, -90, 180);
+        }
+
+        /// <summary>
+        /// Hover swaps in highlight colours. OnMouseLeave restores the field defaults, so the two
+        /// sets must be kept in step.
+        /// </summary>
+        protected override void OnMouseEnter(EventArgs e)
+        {
+            isHover = true;
+            backgroundColor = Color.LightYellow;
+            borderColor = Color.Blue;
+            textColor = Color.Blue;
+            this.Invalidate();
+        }
+
+        protected override void OnMouseLeave(EventArgs e)
+        {
+            isHover = false;
+            backgroundColor = Color.WhiteSmoke;
+            borderColor = Color.CadetBlue;
+            textColor = Color.Black;
+            this.Invalidate();
+        }
+    }
+}
