@@ -201,9 +201,9 @@ public class RunIndependentlyFunctions
                 if (rdr.Read())
                 {
                     spid = rdr.GetInt16(0);
-                    // db_id() and @@spid are smallint, so GetInt16 matches their type; @@trancount
-                    // is int and needs GetInt32.
-                    dbId = rdr.GetInt16(1);
+                    // @@spid is smallint, so GetInt16 matches its type; db_id() and @@trancount
+                    // are int and need GetInt32.
+                    dbId = (short)rdr.GetInt32(1);
                     tranCount = rdr.GetInt32(2);
                 }
             }
