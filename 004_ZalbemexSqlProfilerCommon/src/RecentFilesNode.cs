@@ -14,6 +14,21 @@ namespace Zalbemex.SqlProfiler.Common
 			return val != null ? val.ToString() : "-";
 		}
 
+		/// <summary>
+		/// Nodes of the same FileName are equal, so that RegistryStorageManager.Add moves a file
+		/// opened again to the top instead of listing it twice.
+		/// </summary>
+		public override bool Equals(object obj)
+		{
+			RecentFilesNode node = obj as RecentFilesNode;
+			return node != null && node.FileName == FileName;
+		}
+
+		public override int GetHashCode()
+		{
+			return FileName != null ? FileName.GetHashCode() : 0;
+		}
+
 		public string FileName
 		{
 			get
