@@ -79,7 +79,7 @@ namespace Zalbemex.SqlProfiler.Tests
         }
 
         [Theory, MemberData(nameof(Columns))]
-        public void PressOutsideTheButtonOrLeavingTheCellRaisesNoClick(DataGridViewColumn column)
+        public void PressOutsideTheButtonOrReleaseOutsideTheCellRaisesNoClick(DataGridViewColumn column)
         {
             Show(column);
             Click(50);

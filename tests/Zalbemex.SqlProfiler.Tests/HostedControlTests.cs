@@ -70,6 +70,8 @@ namespace Zalbemex.SqlProfiler.Tests
             ToolStripControlView view = new ToolStripControlView(control);
             Assert.Same(view, control.ToolStripHost);
             Assert.Same(control, view.Control);
+            // A control without the property is hosted all the same.
+            Assert.IsType<UserControl>(new ToolStripControlView(new UserControl()).Control);
 
             ToolStripDropDown dropDown = new ToolStripDropDown();
             dropDown.Items.Add(view);
