@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 using Zalbemex.SqlProfiler.Controls.ExplorerBar;
@@ -7,34 +8,35 @@ namespace Zalbemex.SqlProfiler.Tests
 {
     public class XPControlsTests
     {
-        const int WM_PRINT = 0x317, PRF_NONCLIENT = 0x2;
-
-        class PrintedListBox : XPListBox { public void Print() { Message m = Message.Create(Handle, WM_PRINT, IntPtr.Zero, (IntPtr)PRF_NONCLIENT); WndProc(ref m); } }
-        class PrintedListView : XPListView { public void Print() { Message m = Message.Create(Handle, WM_PRINT, IntPtr.Zero, (IntPtr)PRF_NONCLIENT); WndProc(ref m); } }
-        class PrintedTreeView : XPTreeView { public void Print() { Message m = Message.Create(Handle, WM_PRINT, IntPtr.Zero, (IntPtr)PRF_NONCLIENT); WndProc(ref m); } }
-        class PrintedTextBox : XPTextBox { public void Print() { Message m = Message.Create(Handle, WM_PRINT, IntPtr.Zero, (IntPtr)PRF_NONCLIENT); WndProc(ref m); } }
+        /// <summary>
+        /// Hands the control WM_PRINT for its non-client area, where a themed border would be drawn.
+        /// </summary>
+        static void Print(Control control)
+        {
+            object[] message = { Message.Create(control.Handle, 0x317, IntPtr.Zero, (IntPtr)0x2) };
+            typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, message);
+        }
 
         [Fact]
         public void XPControlsShowAndPaintTheirDefaultBorderOffWindows()
         {
-            PrintedListBox listBox = new PrintedListBox { BorderStyle = BorderStyle.Fixed3D };
-            PrintedListView listView = new PrintedListView { BorderStyle = BorderStyle.Fixed3D };
-            PrintedTreeView treeView = new PrintedTreeView { BorderStyle = BorderStyle.Fixed3D };
-            PrintedTextBox textBox = new PrintedTextBox { ReadOnly = true };
             using (Form form = new Form())
             {
-                form.Controls.AddRange(new Control[] { listBox, listView, treeView, textBox });
+                form.Controls.AddRange(new Control[]
+                {
+                    new XPListBox { BorderStyle = BorderStyle.Fixed3D },
+                    new XPListView { BorderStyle = BorderStyle.Fixed3D },
+                    new XPTreeView { BorderStyle = BorderStyle.Fixed3D },
+                    new XPTextBox { ReadOnly = true },
+                });
                 form.Show();
                 Application.DoEvents();
-                // A themed border would call uxtheme.dll, which is not here (DllNotFoundException).
-                listBox.Print();
-                listView.Print();
-                treeView.Print();
-                textBox.Print();
-                foreach (Control c in form.Controls)
+                foreach (Control control in form.Controls)
                 {
-                    Assert.True(c.Visible);
-                    c.Refresh();
+                    // A themed border would call uxtheme.dll, which is not here (DllNotFoundException).
+                    Print(control);
+                    control.Refresh();
+                    Assert.True(control.Visible);
                 }
             }
         }
