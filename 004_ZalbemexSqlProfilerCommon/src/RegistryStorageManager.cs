@@ -31,6 +31,8 @@ namespace Zalbemex.SqlProfiler.Common
 			try
 			{
 				string[] keys = top.GetSubKeyNames();
+				// Items are read in the order of their number (Item1, Item2 ... Item10), as Save wrote them.
+				Array.Sort(keys, delegate(string a, string b) { return a.Length != b.Length ? a.Length - b.Length : string.Compare(a, b, StringComparison.OrdinalIgnoreCase); });
 				foreach (string key in keys)     
 				{
 					// Open subkey

@@ -53,6 +53,17 @@ namespace Zalbemex.SqlProfiler.Tests
         }
 
         [Fact]
+        public void LoadGivesTheItemsBackInTheOrderThatSaveWroteThem()
+        {
+            recent.MruListCount = 12;
+            Add(Enumerable.Range(1, 12).Select(i => i + ".sql").ToArray());
+            recent.Save(RecentKey);
+            RegistryStorageManager loaded = new RegistryStorageManager { RecentItemType = typeof(RecentFilesNode) };
+            loaded.Load(RecentKey);
+            Assert.Equal(Names(recent.Items), Names(loaded.Items));
+        }
+
+        [Fact]
         public void AReAddedFileMovesToTheTopAndTheListIsCutToMruListCount()
         {
             int added = 0;
