@@ -17,6 +17,17 @@ static class Program
     {
         SplashScreen.StatusText = "Starting the controls example...";
         SplashScreen.ShowAsyncSplash(0, 0.05, 20);
+        Thread.Sleep(1000);
+        SplashScreen.StatusText = "Almost there...";
+        Thread.Sleep(1000);
+        SplashScreen.CloseAsyncSplash();
+        // libgdiplus draws text through pango, which crashes when two threads draw at once: under
+        // Mono no control is made until the splash, painting on its own thread, has faded out.
+        while (Application.OpenForms.Count > 0)
+        {
+            Thread.Sleep(50);
+        }
+
         Form form = new Form { Text = "Zalbemex SQL Profiler controls", ClientSize = new Size(1000, 700) };
         FlowLayoutPanel panel = new FlowLayoutPanel { Dock = DockStyle.Fill, AutoScroll = true };
         form.Controls.Add(panel);
@@ -37,10 +48,6 @@ static class Program
         XPTextBox textBox = new XPTextBox { Text = "XPTextBox", Width = 120 };
         panel.Controls.AddRange(new Control[] { button, groupBox, roundedPanel, region, listBox, listView, treeView, textBox, MakeToolStrip() });
         panel.Controls.Add(new Page_PerfmonProblem(delegate { status.Text = "Restart plugin pressed"; }));
-
-        SplashScreen.StatusText = "Almost there...";
-        Thread.Sleep(1500);
-        SplashScreen.CloseAsyncSplash();
         Application.Run(form);
     }
 
@@ -72,7 +79,9 @@ static class Program
     {
         ToolStripDropDownButton dropDownButton = new ToolStripDropDownButton("Tool strip drop-down");
         dropDownButton.DropDownItems.Add(new ToolStripControlView(new MonthCalendarView()));
-        return new ToolStrip(dropDownButton) { Dock = DockStyle.None };
+        ToolStrip toolStrip = new ToolStrip { Dock = DockStyle.None };
+        toolStrip.Items.Add(dropDownButton);
+        return toolStrip;
     }
 
     /// <summary>
