@@ -101,11 +101,14 @@ namespace Zalbemex.SqlProfiler.Common
 									// PROCEDURE dbo.Old AS" the keyword starts at 7 and the name
 									// text at 16.
 									int iNameStart = iProcIndex + keyPROC.Length;
+									// A trigger's name ends at ON, before the name of its table.
+									int iNameEnd = parser.IndexOfKeyword( "ON", iNameStart );
+									if( keyPROC != "TRIGGER" || iNameEnd == -1 || iNameEnd > iASkeyword ) iNameEnd = iASkeyword;
 
 									string s = "";
 									string owner = "";
 									string name = "";
-									for( int i = iNameStart; i < iASkeyword; i++ )
+									for( int i = iNameStart; i < iNameEnd; i++ )
 									{
 										// Commented characters are left out, so a comment before
 										// the name doesn't become part of it.
@@ -158,15 +161,18 @@ namespace Zalbemex.SqlProfiler.Common
 									}
 									else
 									{
-										// An unquoted name ends at the first space or newline,
-										// whichever comes first, so "Old @p int" becomes "Old".
+										// An unquoted name ends at the first space, newline or
+										// opening parenthesis, whichever comes first, so "Old @p int"
+										// and "Old(@p int)" become "Old".
 										int pos1 = name.IndexOf( ' ' );
 										int pos2 = name.IndexOf( Environment.NewLine );
+										int pos3 = name.IndexOf( '(' );
 
 										int i = 0;
 
 										if( pos1 > 0 ) i = pos1;
 										if( pos2 > 0 && ( i == 0 || pos2 < i ) ) i = pos2;
+										if( pos3 > 0 && ( i == 0 || pos3 < i ) ) i = pos3;
 
 										if( i > 0 ) name = name.Substring( 0, i );
 									}

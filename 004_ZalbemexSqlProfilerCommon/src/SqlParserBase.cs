@@ -105,7 +105,7 @@ namespace Zalbemex.SqlProfiler.Common
 				"CHARACTER_LENGTH",
 				"CHECK",
 				"CLOSE",
-				"COALENSE",
+				"COALESCE",
 				"COLLATE",
 				"COLLATION",
 				"COLUMN",
@@ -184,7 +184,7 @@ namespace Zalbemex.SqlProfiler.Common
 				"INITIALLY",
 				"INNER",
 				"INPUT",
-				"INTENSIVE",
+				"INSENSITIVE",
 				"INSERT",
 				"INT",
 				"INTEGER",
@@ -470,6 +470,13 @@ namespace Zalbemex.SqlProfiler.Common
 								if(idx < endIdx) break; // дальнейших окончаний комментария нет
 								if(idx > endIdx)
 								{
+									// Openers between the old end and the new one are nested as well.
+									int open = code.IndexOf(this.BeginComment, endIdx + this.EndComment.Length);
+									while(open > -1 && open < idx)
+									{
+										innerCount++;
+										open = code.IndexOf(this.BeginComment, open + 1);
+									}
 									endIdx = idx;
 								}
 							}
@@ -502,14 +509,14 @@ namespace Zalbemex.SqlProfiler.Common
 						{
 							if(commentPositions[i][0] > startIdx)
 							{
-								commentPositions.Insert(i, new int[] { startIdx , code.Length - this.EndComment.Length});
+								commentPositions.Insert(i, new int[] { startIdx , code.Length});
 								sorted = true;
 								break;
 							}
 						}
 						if(!sorted)
 						{
-							commentPositions.Add(new int[] { startIdx , code.Length - this.EndComment.Length});
+							commentPositions.Add(new int[] { startIdx , code.Length});
 						}
 
 						break;
@@ -621,11 +628,26 @@ namespace Zalbemex.SqlProfiler.Common
 			while(next)
 			{
 				next = false;
-				// Apostrophes inside comments also start literals here; the pass below removes
-				// those.
+				// An apostrophe inside a comment that begins in code starts no literal; the scan
+				// goes on after that comment.
 				int startIdx = code.IndexOf(this.BeginStringConst, fromIdx);
 				if(startIdx > -1)
 				{
+					bool commented = false;
+					for(i = 0; i < commentPositions.Count; i++)
+					{
+						if(commentPositions[i][0] >= fromIdx && commentPositions[i][0] < startIdx && startIdx < commentPositions[i][1])
+						{
+							commented = true;
+							fromIdx = commentPositions[i][1];
+							break;
+						}
+					}
+					if(commented)
+					{
+						next = true;
+						continue;
+					}
 					bool nextEnding = true;
 					int endIdx = code.IndexOf(this.EndStringConst, startIdx+1);
 					while(nextEnding)
@@ -921,7 +943,7 @@ namespace Zalbemex.SqlProfiler.Common
 
 				if(itemStartIdx>0)
 				{
-					string itemName = _text.Substring(procCalls[i][0], name.Length);
+					string itemName = _text.Substring(procCalls[i][0], procCalls[i][1] - procCalls[i][0]);
 					
 					if(String.Compare(itemName, name, ignoreCase) == 0)
 					{

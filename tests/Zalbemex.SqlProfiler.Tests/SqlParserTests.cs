@@ -39,6 +39,8 @@ namespace Zalbemex.SqlProfiler.Tests
             // A name behind an opening quote is found at the quote.
             Assert.Equal(text.IndexOf("[Orders]"), parser.IndexOfProcedureName("Orders", text.IndexOf("EXEC"), true));
             Assert.False(parser.IsInsideComments(0));
+            // A longer name than the one tracked, with the tracked one at the text's end.
+            Assert.Equal(-1, parser.IndexOfProcedureName("OrdersArchive", 1, true));
         }
 
         [Fact]
@@ -56,6 +58,12 @@ namespace Zalbemex.SqlProfiler.Tests
             Assert.False(parser.IsInsideComments(text.IndexOf("PRINT")));
             Assert.True(parser.IsInsideComments(text.IndexOf("-- CREATE") + 5));
             Assert.False(parser.IsInsideComments(text.IndexOf("INSERT")));
+
+            // An apostrophe in a comment starts no literal.
+            text = "/* don't */ PRINT 'FROM' SELECT 1 FROM t WHERE x = 'y'";
+            parser = Parsed("Orders", text);
+            Assert.Equal(text.IndexOf("SELECT"), parser.IndexOfKeyword("SELECT"));
+            Assert.Equal(text.IndexOf(" FROM ") + 1, parser.IndexOfKeyword("FROM"));
         }
 
         [Fact]
@@ -89,6 +97,9 @@ namespace Zalbemex.SqlProfiler.Tests
             // An owner that already matches stays as it is.
             Assert.Equal("CREATE TRIGGER /* dbo.Other */ dbo.[NewName] ON t FOR INSERT AS RETURN", Fixed("dbo", "NewName", "CREATE TRIGGER /* dbo.Other */ dbo.OldName ON t FOR INSERT AS RETURN", out valid));
             Assert.False(valid);
+            // A trigger's table and a function's parameters are no part of its name.
+            Assert.Equal("CREATE TRIGGER [trNew] ON dbo.Orders FOR INSERT AS RETURN", Fixed("dbo", "trNew", "CREATE TRIGGER trOld ON dbo.Orders FOR INSERT AS RETURN", out valid));
+            Assert.Equal("CREATE FUNCTION [sales].[NewName](@a int) RETURNS int AS BEGIN RETURN @a END", Fixed("sales", "NewName", "CREATE FUNCTION dbo.OldName(@a int) RETURNS int AS BEGIN RETURN @a END", out valid));
 
             string fixedCode;
             Assert.False(ParserServices.IsValidObjectSource(ParserSyntax.MsSqlServer2005, "dbo", "NewName", "CREATE PROC OldName AS RETURN", false, out fixedCode));
