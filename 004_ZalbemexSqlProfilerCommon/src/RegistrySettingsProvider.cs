@@ -64,7 +64,10 @@ namespace Zalbemex.SqlProfiler.Common
 					if (serializedValue == null)
 						serializedValue = value.PropertyValue;
 
-					GetRegKey(value.Property).SetValue(value.Name, serializedValue);
+					using(RegistryKey regKey = GetRegKey(value.Property, true))
+					{
+						regKey.SetValue(value.Name, serializedValue);
+					}
 				}
 				catch
 				{}			
@@ -87,7 +90,10 @@ namespace Zalbemex.SqlProfiler.Common
 				// In order to correctly handle the user-scoped strings, 
 				// we should use SerializedValue property, it returns the serialized
 				// representation of the local value (e.g. a string)
-				value.SerializedValue = GetRegKey(prop).GetValue(prop.Name);
+				using(RegistryKey regKey = GetRegKey(prop, false))
+				{
+					value.SerializedValue = regKey == null ? null : regKey.GetValue(prop.Name);
+				}
 
 				values.Add(value);
 
@@ -97,8 +103,8 @@ namespace Zalbemex.SqlProfiler.Common
 
 		}   
 
-		//Get Registry
-		private RegistryKey GetRegKey(SettingsProperty prop)
+		//Get Registry; a key opened for reading is null when it is missing
+		private RegistryKey GetRegKey(SettingsProperty prop, bool writable)
 		{
 			RegistryKey hive;			
 
@@ -108,12 +114,12 @@ namespace Zalbemex.SqlProfiler.Common
 			}			
 			else
 			{
-				// Application-scoped settings use the machine hive, which reads also open through
-				// CreateSubKey.
+				// Application-scoped settings use the machine hive, which a user who is no
+				// administrator may read but not write, so reads open it without write access.
 				hive = Registry.LocalMachine;
 			}	      
 
-			hive = hive.CreateSubKey(GetSubKeyPath());
+			hive = writable ? hive.CreateSubKey(GetSubKeyPath()) : hive.OpenSubKey(GetSubKeyPath());
 
 			return hive;
 		}
