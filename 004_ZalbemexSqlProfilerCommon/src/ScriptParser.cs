@@ -24,7 +24,7 @@ namespace Zalbemex.SqlProfiler.Common
 			{
 				if (Array.IndexOf(IFDEF_NAMES, ifdef[i]) < 0)
 				{
-					new System.Exception("Unknown ifdef in parameters: " + ifdef[i]);
+					throw new System.Exception("Unknown ifdef in parameters: " + ifdef[i]);
 				}
 				ifdefs[i] = "-" + ifdef[i];
 			}
@@ -38,9 +38,9 @@ namespace Zalbemex.SqlProfiler.Common
 				if (line.StartsWith(IFDEF_BEGIN) && line.EndsWith(IFDEF_END))
 				{
 					string name = line.Substring(IFDEF_BEGIN.Length, line.Length - IFDEF_BEGIN.Length - IFDEF_END.Length);
-					if (Array.IndexOf(IFDEF_NAMES, name) < 0)
+					if (Array.IndexOf(IFDEF_NAMES, name.TrimStart('-')) < 0)
 					{
-						new System.Exception("Unknown ifdef in script: " + line);
+						throw new System.Exception("Unknown ifdef in script: " + line);
 					}
 
 					bool process = !name.StartsWith("-") && Array.IndexOf(ifdef, name) > -1 ||	// ifdef detected
