@@ -35,11 +35,13 @@ namespace Zalbemex.SqlProfiler.Common
 		/// </summary>
 		public static DialogResult Show(string caption, string text)
 		{
-			YesNoDialog dlg = new YesNoDialog();
-			dlg.Text = caption;
-			dlg.lblText.Text = text;
-			// Closing with the title-bar button returns Cancel, not No.
-			return dlg.ShowDialog();
+			using( YesNoDialog dlg = new YesNoDialog() )
+			{
+				dlg.Text = caption;
+				dlg.lblText.Text = text;
+				// Closing with the title-bar button returns Cancel, not No.
+				return dlg.ShowDialog();
+			}
 		}
 
 		/// <summary>
