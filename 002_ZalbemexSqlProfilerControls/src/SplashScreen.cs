@@ -29,7 +29,14 @@ namespace Zalbemex.SqlProfiler.Controls
         public static string StatusText
         {
             get { return statusText; }
-            set { statusText = value; }
+            set
+            {
+                statusText = value;
+                // The splash paints on its own thread, so the repaint is asked for there.
+                SplashScreen splash = splashScreen;
+                if(splash != null && splash.IsHandleCreated)
+                    splash.BeginInvoke(new MethodInvoker(splash.Invalidate));
+            }
         }
 
         private System.Windows.Forms.PictureBox pictureBox1;
@@ -113,9 +120,10 @@ namespace Zalbemex.SqlProfiler.Controls
         public static void CloseAsyncSplash()
         {
             // Closing is requested only by flipping fade negative. The form's own fade timer then
-            // lowers opacity and calls Close on its thread. The static references are cleared at
-            // once, so a new splash may start while the old one fades.
-            if(splashScreen != null && !splashScreen.IsDisposed && fade > 0.0)
+            // lowers opacity and calls Close on its thread; a splash whose thread has not made its
+            // form yet starts with the negative fade and closes at once. The static references are
+            // cleared at once, so a new splash may start while the old one fades.
+            if((splashThread != null || splashScreen != null && !splashScreen.IsDisposed) && fade > 0.0)
             {
                 fade = -fade;
             }
@@ -134,29 +142,32 @@ namespace Zalbemex.SqlProfiler.Controls
         /// </summary>
         private static void DrawSplashFooterText(string text, Graphics grfx, int cx, int cy)
         {
-            Font font = new Font("Tahoma", 11, FontStyle.Bold);
+            using(Font font = new Font("Tahoma", 11, FontStyle.Bold))
+            {
+                SizeF szText = grfx.MeasureString(text, font);
 
-            SizeF szText = grfx.MeasureString(text, font);
+                PointF ptText = new PointF(
+                    (cx - szText.Width) / 2,
+                    cy - 30);
 
-            PointF ptText = new PointF(
-                (cx - szText.Width) / 2,
-                cy - 30);
-
-            RectangleF textRect = new RectangleF(ptText, szText);
-            LinearGradientBrush brush = new LinearGradientBrush(
-                textRect, 
-                Color.Blue, 
-                Color.WhiteSmoke, 
-                LinearGradientMode.ForwardDiagonal);
-            grfx.FillEllipse(
-                new SolidBrush(Color.White),
-                new RectangleF(
-                    ptText.X-5, 
-                    ptText.Y-5, 
-                    szText.Width + 10, 
-                    szText.Height+10));
-            grfx.DrawString(text, font, brush, ptText);
-            font.Dispose();
+                RectangleF textRect = new RectangleF(ptText, szText);
+                using(LinearGradientBrush brush = new LinearGradientBrush(
+                    textRect, 
+                    Color.Blue, 
+                    Color.WhiteSmoke, 
+                    LinearGradientMode.ForwardDiagonal))
+                using(SolidBrush ellipseBrush = new SolidBrush(Color.White))
+                {
+                    grfx.FillEllipse(
+                        ellipseBrush,
+                        new RectangleF(
+                            ptText.X-5, 
+                            ptText.Y-5, 
+                            szText.Width + 10, 
+                            szText.Height+10));
+                    grfx.DrawString(text, font, brush, ptText);
+                }
+            }
         }
 
         /// <summary>

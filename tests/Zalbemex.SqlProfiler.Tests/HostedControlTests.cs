@@ -56,6 +56,15 @@ namespace Zalbemex.SqlProfiler.Tests
             WaitForSplash(s => s == shown && s.Opacity < 1);
             for (int i = 0; i < 500 && !shown.IsDisposed; i++) Thread.Sleep(10);
             Assert.True(shown.IsDisposed);
+
+            // A close asked for before the splash thread has made its form closes it all the same.
+            SplashScreen.ShowAsyncSplash(0, 0.25, 10);
+            SplashScreen.CloseAsyncSplash();
+            FieldInfo made = typeof(SplashScreen).GetField("splashScreen", BindingFlags.NonPublic | BindingFlags.Static);
+            for (int i = 0; i < 500 && made.GetValue(null) == null; i++) Thread.Sleep(10);
+            SplashScreen early = (SplashScreen)made.GetValue(null);
+            for (int i = 0; i < 500 && !early.IsDisposed; i++) Thread.Sleep(10);
+            Assert.True(early.IsDisposed);
         }
 
         class HostedControl : UserControl
