@@ -32,7 +32,7 @@ namespace Zalbemex.SqlProfiler.Controls
             Graphics grfx = pevent.Graphics;
             // The whole control is cleared with BackColor first, so the corners outside the
             // ellipses show BackColor.
-            grfx.FillRectangle(new SolidBrush(BackColor), new Rectangle(0, 0, Width, Height));
+            using (SolidBrush brush = new SolidBrush(BackColor)) grfx.FillRectangle(brush, new Rectangle(0, 0, Width, Height));
 
             Point leftTopConnectionPoint =  new Point(arcLength, 0);
             Point rightTopConnectionPoint = new Point(Width - arcLength, 0);
@@ -47,26 +47,35 @@ namespace Zalbemex.SqlProfiler.Controls
             Rectangle arc1Rect = new Rectangle(new Point(1,0), new Size(arcLength*2, Height));
             Rectangle arc2Rect = new Rectangle(new Point(Width - arcLength*2 - 1, 0), new Size(arcLength*2, Height));
 
-            grfx.FillRectangle(new SolidBrush(backgroundColor), centralRect);
-            grfx.FillEllipse(new SolidBrush(backgroundColor), arc1Rect);
-            grfx.FillEllipse(new SolidBrush(backgroundColor), arc2Rect);
+            using (SolidBrush brush = new SolidBrush(backgroundColor))
+            {
+                grfx.FillRectangle(brush, centralRect);
+                grfx.FillEllipse(brush, arc1Rect);
+                grfx.FillEllipse(brush, arc2Rect);
+            }
 
             SizeF stringSize = grfx.MeasureString(Text, Font);
             PointF textLocation = new PointF((Width - stringSize.Width)/2 , (Height - stringSize.Height)/2);
             if (isHover) textLocation.X -= xShift;
 
-            grfx.DrawString(
-                Text, 
-                this.Font, 
-                new SolidBrush(this.Enabled ? textColor : SystemColors.GrayText), 
-                textLocation);
+            using (SolidBrush brush = new SolidBrush(this.Enabled ? textColor : SystemColors.GrayText))
+            {
+                grfx.DrawString(
+                    Text, 
+                    this.Font, 
+                    brush, 
+                    textLocation);
+            }
 
-            grfx.DrawLine(new Pen(borderColor, 1), leftTopConnectionPoint, rightTopConnectionPoint);
-            grfx.DrawLine(new Pen(borderColor, 1), leftBottomConnectionPoint, rightBottomConnectionPoint);
-            // A start of 90 with a sweep of 180 traces the left half-ellipse. A start of -90
-            // traces the right half, closing the outline between the straight lines.
-            grfx.DrawArc(new Pen(borderColor, 1), arc1Rect, 90, 180);
-            grfx.DrawArc(new Pen(borderColor, 1), arc2Rect, -90, 180);
+            using (Pen pen = new Pen(borderColor, 1))
+            {
+                grfx.DrawLine(pen, leftTopConnectionPoint, rightTopConnectionPoint);
+                grfx.DrawLine(pen, leftBottomConnectionPoint, rightBottomConnectionPoint);
+                // A start of 90 with a sweep of 180 traces the left half-ellipse. A start of -90
+                // traces the right half, closing the outline between the straight lines.
+                grfx.DrawArc(pen, arc1Rect, 90, 180);
+                grfx.DrawArc(pen, arc2Rect, -90, 180);
+            }
         }
 
         /// <summary>
@@ -80,6 +89,7 @@ namespace Zalbemex.SqlProfiler.Controls
             borderColor = Color.Blue;
             textColor = Color.Blue;
             this.Invalidate();
+            base.OnMouseEnter(e);
         }
 
         protected override void OnMouseLeave(EventArgs e)
@@ -89,6 +99,7 @@ namespace Zalbemex.SqlProfiler.Controls
             borderColor = Color.CadetBlue;
             textColor = Color.Black;
             this.Invalidate();
+            base.OnMouseLeave(e);
         }
     }
 }

@@ -17,15 +17,18 @@ namespace Zalbemex.SqlProfiler.Controls
         public RoundedPanel() {}
 
         /// <summary>
-        /// All geometry comes from the clip rectangle, so the rounded shape is fitted to the area
-        /// being repainted. With arcLength 21 and a 200x60 area at the origin, the rectangle spans
-        /// x 21..179 and the ellipses sit at x 1 and x 157, each 42 wide. Areas narrower than 42
-        /// give a negative central width.
+        /// All geometry comes from the client rectangle, so the rounded shape fills the panel
+        /// whichever part of it is repainted. With arcLength 21 and a 200x60 panel, the rectangle
+        /// spans x 21..179 and the ellipses sit at x 1 and x 157, each 42 wide. Panels narrower
+        /// than 42 give a negative central width.
         /// </summary>
         protected override void OnPaint(PaintEventArgs pevent)
         {
             Graphics grfx = pevent.Graphics;
-            grfx.FillRectangle(new SolidBrush(this.BackColor), pevent.ClipRectangle);
+            // The Graphics already clips to the area being repainted; the shape is laid out on the
+            // whole panel.
+            pevent = new PaintEventArgs(grfx, this.ClientRectangle);
+            using (SolidBrush brush = new SolidBrush(this.BackColor)) grfx.FillRectangle(brush, pevent.ClipRectangle);
 
             Point leftTopConnectionPoint =  new Point(pevent.ClipRectangle.X + arcLength,  pevent.ClipRectangle.Y);
             Point rightTopConnectionPoint = new Point(pevent.ClipRectangle.X + pevent.ClipRectangle.Width - arcLength, pevent.ClipRectangle.Y);
@@ -40,9 +43,12 @@ namespace Zalbemex.SqlProfiler.Controls
             Rectangle arc1Rect = new Rectangle(new Point(pevent.ClipRectangle.X + 1, pevent.ClipRectangle.Y), new Size(arcLength * 2, pevent.ClipRectangle.Height));
             Rectangle arc2Rect = new Rectangle(new Point(pevent.ClipRectangle.X + pevent.ClipRectangle.Width - arcLength * 2 - 1, pevent.ClipRectangle.Y), new Size(arcLength * 2, pevent.ClipRectangle.Height));
 
-            grfx.FillRectangle(new SolidBrush(backgroundColor), centralRect);
-            grfx.FillEllipse(new SolidBrush(backgroundColor), arc1Rect);
-            grfx.FillEllipse(new SolidBrush(backgroundColor), arc2Rect);
+            using (SolidBrush brush = new SolidBrush(backgroundColor))
+            {
+                grfx.FillRectangle(brush, centralRect);
+                grfx.FillEllipse(brush, arc1Rect);
+                grfx.FillEllipse(brush, arc2Rect);
+            }
 
             SizeF stringSize = grfx.MeasureString(this.Text, this.Font);
             PointF textLocation = new PointF(
@@ -55,12 +61,15 @@ namespace Zalbemex.SqlProfiler.Controls
             }
 
             // Text colour ignores Enabled, unlike RoundedButton.
-            grfx.DrawString(this.Text, this.Font, new SolidBrush(textColor), textLocation);
+            using (SolidBrush brush = new SolidBrush(textColor)) grfx.DrawString(this.Text, this.Font, brush, textLocation);
 
-            grfx.DrawLine(new Pen(borderColor, 1), leftTopConnectionPoint, rightTopConnectionPoint);
-            grfx.DrawLine(new Pen(borderColor, 1), leftBottomConnectionPoint, rightBottomConnectionPoint);
-            grfx.DrawArc(new Pen(borderColor, 1), arc1Rect, 90, 180);
-            grfx.DrawArc(new Pen(borderColor, 1), arc2Rect, -90, 180);
+            using (Pen pen = new Pen(borderColor, 1))
+            {
+                grfx.DrawLine(pen, leftTopConnectionPoint, rightTopConnectionPoint);
+                grfx.DrawLine(pen, leftBottomConnectionPoint, rightBottomConnectionPoint);
+                grfx.DrawArc(pen, arc1Rect, 90, 180);
+                grfx.DrawArc(pen, arc2Rect, -90, 180);
+            }
         }
 
         /// <summary>
@@ -74,6 +83,7 @@ namespace Zalbemex.SqlProfiler.Controls
             borderColor = Color.Blue;
             textColor = Color.Blue;
             this.Invalidate();
+            base.OnMouseEnter(e);
         }
 
         protected override void OnMouseLeave(EventArgs e)
@@ -83,6 +93,7 @@ namespace Zalbemex.SqlProfiler.Controls
             borderColor = Color.CadetBlue;
             textColor = Color.Black;
             this.Invalidate();
+            base.OnMouseLeave(e);
         }
     }
 }

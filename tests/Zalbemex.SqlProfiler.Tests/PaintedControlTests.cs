@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 using Zalbemex.SqlProfiler.Controls;
@@ -142,6 +143,27 @@ namespace Zalbemex.SqlProfiler.Tests
                 Assert.Equal(Color.WhiteSmoke.ToArgb(), shot.GetPixel(100, 30).ToArgb());
                 Assert.Equal(Color.Black.ToArgb(), shot.GetPixel(1, 1).ToArgb());
             }
+            // A repaint of a small part, as when a window uncovers it, draws there what the whole paint draws.
+            Rectangle part = new Rectangle(90, 20, 20, 20);
+            using (Bitmap whole = PaintPanel(panel, new Rectangle(Point.Empty, panel.Size)))
+            using (Bitmap repaired = PaintPanel(panel, part))
+            {
+                for (int x = part.Left; x < part.Right; x++)
+                    for (int y = part.Top; y < part.Bottom; y++)
+                        Assert.Equal(whole.GetPixel(x, y), repaired.GetPixel(x, y));
+            }
+        }
+
+        static Bitmap PaintPanel(RoundedPanel panel, Rectangle clip)
+        {
+            Bitmap shot = new Bitmap(panel.Width, panel.Height);
+            using (Graphics graphics = Graphics.FromImage(shot))
+            {
+                graphics.SetClip(clip);
+                typeof(RoundedPanel).GetMethod("OnPaint", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(panel, new object[] { new PaintEventArgs(graphics, clip) });
+            }
+            return shot;
         }
 
         [Fact]
