@@ -98,6 +98,7 @@ namespace Zalbemex.SqlProfiler.Controls
                         System.Drawing.Drawing2D.LinearGradientBrush gradientBrush = new System.Drawing.Drawing2D.LinearGradientBrush(r2, Color.Red, color, System.Drawing.Drawing2D.LinearGradientMode.Horizontal);
                         rect.Width = width;
                         e.Graphics.FillRectangle(gradientBrush, rect);
+                        gradientBrush.Dispose();
                         //paint border if necessary ( this will paint the border for our modified gradient rectangle
                         e.Paint(e.CellBounds, DataGridViewPaintParts.Border);
                         //paint the content of the cell

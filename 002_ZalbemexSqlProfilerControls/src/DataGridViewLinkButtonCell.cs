@@ -101,10 +101,8 @@ namespace Zalbemex.SqlProfiler.Controls
                             );
                         // The button strip is filled by hand, so it follows row selection to match
                         // the rest of the cell.
-                        if(this.DataGridView.Rows[rowIndex].Selected)
-                            graphics.FillRectangle(new SolidBrush(cellStyle.SelectionBackColor), ButtonRect);
-                        else
-                            graphics.FillRectangle(new SolidBrush(cellStyle.BackColor), ButtonRect);								
+                        using(SolidBrush fill = new SolidBrush(this.DataGridView.Rows[rowIndex].Selected ? cellStyle.SelectionBackColor : cellStyle.BackColor))
+                            graphics.FillRectangle(fill, ButtonRect);								
                         graphics.DrawLine(p, ButtonRect.Right - 1, ButtonRect.Top, ButtonRect.Right - 1, ButtonRect.Bottom);	// right border
                         graphics.DrawLine(p, ButtonRect.Right - 1, ButtonRect.Bottom, ButtonRect.Left - 1, ButtonRect.Bottom);	// bottom border				
                             
@@ -142,10 +140,8 @@ namespace Zalbemex.SqlProfiler.Controls
                                 16, 
                                 cellBounds.Height
                             );
-                        if(this.DataGridView.Rows[rowIndex].Selected)
-                            graphics.FillRectangle(new SolidBrush(cellStyle.SelectionBackColor), expandRectangle);
-                        else
-                            graphics.FillRectangle(new SolidBrush(cellStyle.BackColor), expandRectangle);
+                        using(SolidBrush fill = new SolidBrush(this.DataGridView.Rows[rowIndex].Selected ? cellStyle.SelectionBackColor : cellStyle.BackColor))
+                            graphics.FillRectangle(fill, expandRectangle);
 
                         // Grid-coloured line along the bottom of the expand strip, standing in for
                         // the row border the fill covered.
@@ -160,6 +156,7 @@ namespace Zalbemex.SqlProfiler.Controls
                             graphics.DrawImage(ControlImages.CollapsedBmp, cellBounds.X + 1, cellBounds.Y + 1);
                         }
                     }
+                    p.Dispose();
                 }
             }
         }
@@ -355,9 +352,9 @@ namespace Zalbemex.SqlProfiler.Controls
             //  - cell-relative
             //  - grid-control-relative
             Point clientLoc = DataGridView.PointToClient(loc);
-            Point cellLoc = new Point(clientLoc.X + cellRect.Left, clientLoc.Y + cellRect.Top);
+            Point cellLoc = new Point(clientLoc.X - cellRect.Left, clientLoc.Y - cellRect.Top);
 
-            if(PointInsideButton(clientLoc))
+            if(PointInsideButton(cellLoc))
             {                        
                 // Return 
                 return ButtonToolTip;

@@ -245,6 +245,7 @@ namespace Zalbemex.SqlProfiler.Controls
                         }
 
                     }
+                    linePen.Dispose();
                 }
                 else
                 {
@@ -402,9 +403,11 @@ namespace Zalbemex.SqlProfiler.Controls
         public string RefreshToolTip(string defaultToolTip)
         {
             // Control.MousePosition is in screen coordinates, so it is converted to the grid's
-            // client coordinates before the hit test.
+            // client coordinates, then to the cell's, before the hit test.
             Point mp = Control.MousePosition;
             Point p = DataGridView.PointToClient(mp);
+            Rectangle cellRect = DataGridView.GetCellDisplayRectangle(ColumnIndex, RowIndex, true);
+            p.Offset(-cellRect.Left, -cellRect.Top);
             if (PointInsideButton(p))
                 return ButtonToolTip;
             return defaultToolTip;
@@ -421,7 +424,7 @@ namespace Zalbemex.SqlProfiler.Controls
         /// <summary>
         /// Checks to see if the given point is within the button part of the cell
         /// </summary>
-        /// <param name="p">A Point to test that is relative to the DataGridView origin</param>
+        /// <param name="p">A Point to test that is relative to the cell's origin</param>
         /// <returns>true if the point is within the button part of the cell, false otherwise</returns>
         public bool PointInsideButton(Point p)
         {

@@ -87,15 +87,22 @@ namespace Zalbemex.SqlProfiler.Controls.WelcomePageRegionControl
 
             // Order matters: body first, title and bottom strip over it, border last so it stays
             // on top.
-            e.Graphics.FillPath(new SolidBrush(_regionColor), pathRegion);
-            e.Graphics.FillPath(new SolidBrush(_titleBackColor), pathTitle);
-            e.Graphics.FillPath(new SolidBrush(_titleBackColor), pathTouch);
+            using (SolidBrush brush = new SolidBrush(_regionColor)) e.Graphics.FillPath(brush, pathRegion);
+            using (SolidBrush brush = new SolidBrush(_titleBackColor))
+            {
+                e.Graphics.FillPath(brush, pathTitle);
+                e.Graphics.FillPath(brush, pathTouch);
+            }
             
-            e.Graphics.DrawPath(new Pen(_boundColor), pathRegion);
+            using (Pen pen = new Pen(_boundColor)) e.Graphics.DrawPath(pen, pathRegion);
 
             // The caption starts at x = arc (15), y = touchWidth (5) in bold white and is not
             // clipped to the title band.
-            e.Graphics.DrawString(this._text,new Font(this.Font,FontStyle.Bold),Brushes.White,arc,touchWidth);
+            using (Font font = new Font(this.Font,FontStyle.Bold)) e.Graphics.DrawString(this._text,font,Brushes.White,arc,touchWidth);
+
+            pathRegion.Dispose();
+            pathTitle.Dispose();
+            pathTouch.Dispose();
         }
 
         public Color BoundaryColor
