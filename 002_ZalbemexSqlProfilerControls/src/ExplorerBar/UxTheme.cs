@@ -13,8 +13,6 @@ namespace Zalbemex.SqlProfiler.Controls.ExplorerBar
         /// </summary>
         internal class WindowClasses
         {
-            public const string ListView = "LISTVIEW";
-            public const string TreeView = "TREEVIEW";
             public const string Edit = "EDIT";
         }
 

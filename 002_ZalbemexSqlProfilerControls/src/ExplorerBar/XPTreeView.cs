@@ -94,7 +94,7 @@ namespace Zalbemex.SqlProfiler.Controls.ExplorerBar
             {
                 if ((m.LParam.ToInt32() & PRF_NONCLIENT) == PRF_NONCLIENT)
                 {
-                    IntPtr hTheme = UxTheme.OpenThemeData(this.Handle, UxTheme.WindowClasses.TreeView);
+                    IntPtr hTheme = UxTheme.OpenThemeData(this.Handle, UxTheme.WindowClasses.Edit);
                     if (hTheme != IntPtr.Zero)
                     {
                         int borderPartID = BP_BORDER;
