@@ -87,6 +87,7 @@ namespace Zalbemex.SqlProfiler.Controls
 
                     // Paints borders and handles drawing the button
                     Pen p = new Pen(Column.DataGridView.GridColor);
+                    SolidBrush fill = new SolidBrush(this.DataGridView.Rows[rowIndex].Selected ? cellStyle.SelectionBackColor : cellStyle.BackColor);
 
                     if(_showButton)
                     {
@@ -101,8 +102,7 @@ namespace Zalbemex.SqlProfiler.Controls
                             );
                         // The button strip is filled by hand, so it follows row selection to match
                         // the rest of the cell.
-                        using(SolidBrush fill = new SolidBrush(this.DataGridView.Rows[rowIndex].Selected ? cellStyle.SelectionBackColor : cellStyle.BackColor))
-                            graphics.FillRectangle(fill, ButtonRect);								
+                        graphics.FillRectangle(fill, ButtonRect);								
                         graphics.DrawLine(p, ButtonRect.Right - 1, ButtonRect.Top, ButtonRect.Right - 1, ButtonRect.Bottom);	// right border
                         graphics.DrawLine(p, ButtonRect.Right - 1, ButtonRect.Bottom, ButtonRect.Left - 1, ButtonRect.Bottom);	// bottom border				
                             
@@ -140,8 +140,7 @@ namespace Zalbemex.SqlProfiler.Controls
                                 16, 
                                 cellBounds.Height
                             );
-                        using(SolidBrush fill = new SolidBrush(this.DataGridView.Rows[rowIndex].Selected ? cellStyle.SelectionBackColor : cellStyle.BackColor))
-                            graphics.FillRectangle(fill, expandRectangle);
+                        graphics.FillRectangle(fill, expandRectangle);
 
                         // Grid-coloured line along the bottom of the expand strip, standing in for
                         // the row border the fill covered.
@@ -157,6 +156,7 @@ namespace Zalbemex.SqlProfiler.Controls
                         }
                     }
                     p.Dispose();
+                    fill.Dispose();
                 }
             }
         }
