@@ -25,23 +25,22 @@ namespace Zalbemex.SqlProfiler.Controls
         protected override void OnPaint(PaintEventArgs pevent)
         {
             Graphics grfx = pevent.Graphics;
-            // The Graphics already clips to the area being repainted; the shape is laid out on the
-            // whole panel.
-            pevent = new PaintEventArgs(grfx, this.ClientRectangle);
             using (SolidBrush brush = new SolidBrush(this.BackColor)) grfx.FillRectangle(brush, pevent.ClipRectangle);
+            // The Graphics clips to the area being repainted; the shape is laid out on the whole panel.
+            Rectangle area = this.ClientRectangle;
 
-            Point leftTopConnectionPoint =  new Point(pevent.ClipRectangle.X + arcLength,  pevent.ClipRectangle.Y);
-            Point rightTopConnectionPoint = new Point(pevent.ClipRectangle.X + pevent.ClipRectangle.Width - arcLength, pevent.ClipRectangle.Y);
-            Point leftBottomConnectionPoint = new Point(pevent.ClipRectangle.X + arcLength, pevent.ClipRectangle.Y + pevent.ClipRectangle.Height - 1);
-            Point rightBottomConnectionPoint = new Point(pevent.ClipRectangle.X + pevent.ClipRectangle.Width - arcLength, pevent.ClipRectangle.Y + pevent.ClipRectangle.Height - 1);
+            Point leftTopConnectionPoint =  new Point(area.X + arcLength,  area.Y);
+            Point rightTopConnectionPoint = new Point(area.X + area.Width - arcLength, area.Y);
+            Point leftBottomConnectionPoint = new Point(area.X + arcLength, area.Y + area.Height - 1);
+            Point rightBottomConnectionPoint = new Point(area.X + area.Width - arcLength, area.Y + area.Height - 1);
 
             Rectangle centralRect = new Rectangle();
             centralRect.Location = leftTopConnectionPoint;
-            centralRect.Width = pevent.ClipRectangle.Width - arcLength * 2;
-            centralRect.Height = pevent.ClipRectangle.Height;
+            centralRect.Width = area.Width - arcLength * 2;
+            centralRect.Height = area.Height;
 
-            Rectangle arc1Rect = new Rectangle(new Point(pevent.ClipRectangle.X + 1, pevent.ClipRectangle.Y), new Size(arcLength * 2, pevent.ClipRectangle.Height));
-            Rectangle arc2Rect = new Rectangle(new Point(pevent.ClipRectangle.X + pevent.ClipRectangle.Width - arcLength * 2 - 1, pevent.ClipRectangle.Y), new Size(arcLength * 2, pevent.ClipRectangle.Height));
+            Rectangle arc1Rect = new Rectangle(new Point(area.X + 1, area.Y), new Size(arcLength * 2, area.Height));
+            Rectangle arc2Rect = new Rectangle(new Point(area.X + area.Width - arcLength * 2 - 1, area.Y), new Size(arcLength * 2, area.Height));
 
             using (SolidBrush brush = new SolidBrush(backgroundColor))
             {
@@ -52,8 +51,8 @@ namespace Zalbemex.SqlProfiler.Controls
 
             SizeF stringSize = grfx.MeasureString(this.Text, this.Font);
             PointF textLocation = new PointF(
-                pevent.ClipRectangle.Location.X + (pevent.ClipRectangle.Width - stringSize.Width)/2, 
-                pevent.ClipRectangle.Location.Y + (pevent.ClipRectangle.Height - stringSize.Height)/2);
+                area.Location.X + (area.Width - stringSize.Width)/2, 
+                area.Location.Y + (area.Height - stringSize.Height)/2);
 
             if (isHover)
             {
