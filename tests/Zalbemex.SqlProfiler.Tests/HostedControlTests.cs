@@ -27,6 +27,11 @@ namespace Zalbemex.SqlProfiler.Tests
             throw new TimeoutException("no splash screen");
         }
 
+        static void WaitUntil(Func<bool> done)
+        {
+            for (int i = 0; i < 500 && !done(); i++) Thread.Sleep(10);
+        }
+
         [Fact]
         public void SplashScreenFadesInOnItsOwnThreadWithTheStatusTextAndFadesOutWhenClosed()
         {
@@ -54,16 +59,16 @@ namespace Zalbemex.SqlProfiler.Tests
 
             SplashScreen.CloseAsyncSplash();
             WaitForSplash(s => s == shown && s.Opacity < 1);
-            for (int i = 0; i < 500 && !shown.IsDisposed; i++) Thread.Sleep(10);
+            WaitUntil(() => shown.IsDisposed);
             Assert.True(shown.IsDisposed);
 
             // A close asked for before the splash thread has made its form closes it all the same.
             SplashScreen.ShowAsyncSplash(0, 0.25, 10);
             SplashScreen.CloseAsyncSplash();
             FieldInfo made = typeof(SplashScreen).GetField("splashScreen", BindingFlags.NonPublic | BindingFlags.Static);
-            for (int i = 0; i < 500 && made.GetValue(null) == null; i++) Thread.Sleep(10);
+            WaitUntil(() => made.GetValue(null) != null);
             SplashScreen early = (SplashScreen)made.GetValue(null);
-            for (int i = 0; i < 500 && !early.IsDisposed; i++) Thread.Sleep(10);
+            WaitUntil(() => early.IsDisposed);
             Assert.True(early.IsDisposed);
         }
 
