@@ -13,7 +13,7 @@ namespace Zalbemex.SqlProfiler.Tests
         /// </summary>
         static void Print(Control control)
         {
-            object[] message = { Message.Create(control.Handle, 0x317, IntPtr.Zero, (IntPtr)0x2) };
+            object[] message = { Message.Create(control.Handle, (int)WindowMessageFlags.WM_PRINT, IntPtr.Zero, (IntPtr)WmPrintFlags.PRF_NONCLIENT) };
             typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, message);
         }
 
