@@ -62,16 +62,13 @@ namespace Zalbemex.SqlProfiler.Controls
                 // Values that don't parse as a double stay 0 and get no bar.
                 if(e.Value != null)
                     double.TryParse(e.Value.ToString(), out number);
-                //get max value of the grid
-                double maxGridValue = 0;
-                maxGridValue = maxValue;
 
                 // A value above the maximum gets no bar rather than one wider than the cell;
                 // negative values give a negative width and are also skipped below.
-                if (0 != number && 0 != maxGridValue && maxGridValue >= number)
+                if (0 != number && 0 != maxValue && maxValue >= number)
                 {
                     //calculate the percent value of the cell
-                    int width = (int)((double)(number / maxGridValue) * e.CellBounds.Width);
+                    int width = (int)(number / maxValue * e.CellBounds.Width);
                     //make sure the width is greater than 0
                     if (width > 0)
                     {

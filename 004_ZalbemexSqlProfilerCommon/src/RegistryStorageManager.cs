@@ -48,11 +48,10 @@ namespace Zalbemex.SqlProfiler.Common
 					}
 
 					// Create collection item
-					Type recentItemType       = _recentItemType;
 					// RecentItemType must be set before Load to a type with a public parameterless
 					// constructor that implements IValueCollection, or this call or the cast below
 					// throws.
-					object recentItemInstance = Activator.CreateInstance(recentItemType);
+					object recentItemInstance = Activator.CreateInstance(_recentItemType);
 					System.Diagnostics.Debug.Assert(recentItemInstance != null, "Can not create recent object instance via Activator.CreateInstance.");
 
 					IValueCollection recentItemObj = (IValueCollection)recentItemInstance;

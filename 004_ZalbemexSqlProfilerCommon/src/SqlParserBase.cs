@@ -743,7 +743,6 @@ namespace Zalbemex.SqlProfiler.Common
 			while(i < procCalls.Count)
 			{
 				int startStr = procCalls[i][0];
-				int endStr = procCalls[i][1];
 				bool rem = false;
 				for(int j = 0; j < commentPositions.Count; j++)
 				{
@@ -769,7 +768,6 @@ namespace Zalbemex.SqlProfiler.Common
 			while(i < keywords.Count)
 			{
 				int startStr = keywords[i][0];
-				int endStr = keywords[i][1];
 				bool rem = false;
 				for(int j = 0; j < commentPositions.Count; j++)
 				{
@@ -795,7 +793,6 @@ namespace Zalbemex.SqlProfiler.Common
 			while(i < vars.Count)
 			{
 				int startStr = vars[i][0];
-				int endStr = vars[i][1];
 				bool rem = false;
 				for(int j = 0; j < commentPositions.Count; j++)
 				{
@@ -822,7 +819,6 @@ namespace Zalbemex.SqlProfiler.Common
 			while(i < procCalls.Count)
 			{
 				int startStr = procCalls[i][0];
-				int endStr = procCalls[i][1];
 				bool rem = false;
 				for(int j = 0; j < stringConsts.Count; j++)
 				{
@@ -848,7 +844,6 @@ namespace Zalbemex.SqlProfiler.Common
 			while(i < keywords.Count)
 			{
 				int startStr = keywords[i][0];
-				int endStr = keywords[i][1];
 				bool rem = false;
 				for(int j = 0; j < stringConsts.Count; j++)
 				{
@@ -874,7 +869,6 @@ namespace Zalbemex.SqlProfiler.Common
 			while(i < vars.Count)
 			{
 				int startStr = vars[i][0];
-				int endStr = vars[i][1];
 				bool rem = false;
 				for(int j = 0; j < stringConsts.Count; j++)
 				{
