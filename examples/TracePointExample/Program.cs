@@ -3,8 +3,8 @@ using System.Data.SqlClient;
 using System.Data.SqlTypes;
 using SqlServerHost;
 
-// Does SQL Server's part for the trace-point functions of 001_part, on the stand-in host, and prints
-// what reached the logging session.
+// Does SQL Server's part for the trace-point functions of RunIndependentlyFunctions, on the stand-in
+// host, and prints what reached the logging session.
 static class Program
 {
     static void Main()

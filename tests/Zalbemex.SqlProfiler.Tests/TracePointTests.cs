@@ -10,7 +10,8 @@ using TracePoints = sqlhost::RunIndependentlyFunctions;
 namespace Zalbemex.SqlProfiler.Tests
 {
     /// <summary>
-    /// The trace-point functions of 001_part, run on the stand-in SQL Server of stubs/SqlServerHost.
+    /// The trace-point functions of RunIndependentlyFunctions, run on the stand-in SQL Server of
+    /// stubs/SqlServerHost.
     /// </summary>
     public class TracePointTests
     {
