@@ -7,7 +7,7 @@ namespace Zalbemex.SqlProfiler.Controls
     /// <summary>
     /// A text cell that can display a button and an expand/collapse mark.
     /// </summary>
-    public class DataGridViewTextButtonCell : DataGridViewTextBoxCell, Zalbemex.SqlProfiler.Controls.ICellWithButton
+    public class DataGridViewTextButtonCell : DataGridViewTextBoxCell, ICellWithButton
     {
         #region Fields
         ButtonState _buttonState = ButtonState.Normal;
@@ -211,7 +211,7 @@ namespace Zalbemex.SqlProfiler.Controls
                         }
                         else
                         {
-                            Size textSize = System.Windows.Forms.TextRenderer.MeasureText(EffectiveButtonText, cellStyle.Font);
+                            Size textSize = TextRenderer.MeasureText(EffectiveButtonText, cellStyle.Font);
                             // Clamps the measured width so the centring offset below never goes
                             // negative. For example, ButtonWidth 20 and text 30 wide become 18,
                             // giving x = 1. The string itself is drawn unclipped.
@@ -271,7 +271,7 @@ namespace Zalbemex.SqlProfiler.Controls
         /// <summary>
         /// Overrides DataGridViewCell.OnKeyUp
         /// </summary>
-        protected override void OnKeyUp(System.Windows.Forms.KeyEventArgs e, int rowIndex)
+        protected override void OnKeyUp(KeyEventArgs e, int rowIndex)
         {
             if (this.DataGridView == null) return;
             if (e.KeyCode == Keys.Enter || e.KeyCode == Keys.Space)
